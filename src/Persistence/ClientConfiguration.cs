@@ -23,7 +23,7 @@ public abstract class ClientConfiguration<TClient> : ClientConfiguration, IEntit
         builder
             .ToTable(Table.Name, Table.Schema, entity => entity.HasCheckConstraint(
                 name: "chk_client_key",
-                sql: $"key ~ '{KeyRegex()}'"));
+                sql: $"\"Key\" ~ '{KeyRegex()}'"));
 
         // Subclasses that override Configure must still call ConfigureEntity, or the keys, columns
         // and audit fields are never mapped.

@@ -32,7 +32,7 @@ public abstract class OperationConfiguration<TOperation> : OperationConfiguratio
     {
       // The database itself rejects keys with other characters, and the + quantifier needs at
       // least one character.
-      t.HasCheckConstraint("chk_operation_key", $"key ~ '^[a-zA-Z0-9_\\-]+$'");
+      t.HasCheckConstraint("chk_operation_key", $"\"Key\" ~ '^[a-zA-Z0-9_\\-]+$'");
     });
     ConfigureEntity(builder);
   }

@@ -6,7 +6,7 @@ namespace dalrimex.Agency.Core.Domain.Operations;
 /// Shared shape of an operation. OperationGetAll.Data implements it, so any member added here must
 /// also be added to Data and to its copy constructor.
 /// </summary>
-public interface IOperation : IExternalReference
+public partial interface IOperation : IExternalReference
 {
     Guid Id { get; set; }
     Nature Nature { get; set; }

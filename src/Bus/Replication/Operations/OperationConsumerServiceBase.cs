@@ -49,7 +49,7 @@ public class OperationConsumerServiceBase<TOperation> : IOperationConsumerServic
         return entity;
     }
 
-    public virtual async Task<(IEnumerable<IOperation> created, IEnumerable<IOperation> updated)>
+    public virtual async Task<(IEnumerable<IOperation>, IEnumerable<IOperation>)>
         AddOrUpdateRangeAsync<TMessage, TData>(
         TMessage message,
         CancellationToken cancellationToken)

@@ -1,7 +1,6 @@
 using dalrimex.Agency.Core.Bus.Replication.Clients;
 using dalrimex.Agency.Core.Domain.Clients;
 using dalrimex.Bus.Saga;
-using dalrimex.Bus.Saga.Hosting;
 using dalrimex.Bus.Saga.Persistence.Base;
 using MassTransit;
 

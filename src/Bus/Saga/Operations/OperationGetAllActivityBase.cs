@@ -1,7 +1,6 @@
 using dalrimex.Agency.Core.Bus.Replication.Operations;
 using dalrimex.Agency.Core.Domain.Operations;
 using dalrimex.Bus.Saga;
-using dalrimex.Bus.Saga.Hosting;
 using dalrimex.Bus.Saga.Persistence.Base;
 using MassTransit;
 

@@ -1,7 +1,6 @@
 using System.Linq.Expressions;
 using dalrimex.Agency.Core.Domain.Operations;
 using dalrimex.Bus.Saga;
-using dalrimex.Bus.Saga.Hosting;
 using dalrimex.Bus.Saga.Persistence.Base;
 using MassTransit;
 using Microsoft.EntityFrameworkCore;
