@@ -57,9 +57,9 @@ public class SchemaTests
         Assert.Equal(ModuleMode.Standard, (await db.Set<OperationPlatformModuleVersion>().SingleAsync()).Mode);
         var transaction = await db.Set<Transaction>().SingleAsync();
         Assert.Equal((TransactionType.RightOfUse, 7.5), (transaction.Type, transaction.CreditAmount));
-        foreach (var count in new[] { db.Set<ClientPlatform>().CountAsync(), db.Set<Invoice>().CountAsync(), db.Set<License>().CountAsync(),
-                     db.Set<LicensePlatformModuleVersion>().CountAsync(), db.Set<Platform>().CountAsync(), db.Set<PlatformModuleVersion>().CountAsync(), db.Set<Product>().CountAsync() })
-            Assert.Equal(1, await count);
+        Assert.Equal([1, 1, 1, 1, 1, 1, 1], new List<int> { await db.Set<ClientPlatform>().CountAsync(), await db.Set<Invoice>().CountAsync(),
+            await db.Set<License>().CountAsync(), await db.Set<LicensePlatformModuleVersion>().CountAsync(),
+            await db.Set<Platform>().CountAsync(), await db.Set<PlatformModuleVersion>().CountAsync(), await db.Set<Product>().CountAsync() });
 
         // The column is of the PostgreSQL enum type, read through the data source's mapping too.
         var connection = (NpgsqlConnection)db.Database.GetDbConnection();
