@@ -24,7 +24,7 @@ public class OperationCopy : Audited, IOperation
     public Guid ClientId { get; set; }
     public string Culture { get; set; } = "";
     public string TimeZone { get; set; } = "";
-    public string Domain { get; set; } = "";
+    public string? Domain { get; set; }
     public DateTime? ArchivalDate { get; set; }
     public double CreditUsed { get; set; }
     public int SupportTimeUsed { get; set; }
@@ -32,11 +32,11 @@ public class OperationCopy : Audited, IOperation
     public DateTime? StartDate { get; set; }
     public DateTime? EndDate { get; set; }
     public Guid? CommunityId { get; set; }
-    public string Place { get; set; } = "";
-    public string City { get; set; } = "";
-    public string Country { get; set; } = "";
+    public string? Place { get; set; }
+    public string? City { get; set; }
+    public string? Country { get; set; }
     public Guid? ReferenceEventId { get; set; }
-    public string IconUrl { get; set; } = "";
+    public string? IconUrl { get; set; }
     public bool? CanBugBeInvoiced { get; set; }
 }
 
@@ -112,6 +112,14 @@ public static class Replica
         var consumed = provider.GetRequiredService<ConsumeWaiter>().For(messageId);
         await provider.GetRequiredService<IBus>().Publish(message, c => { c.MessageId = messageId; c.CorrelationId = correlationId; });
         Assert.Null(await consumed.WaitAsync(TimeSpan.FromSeconds(30)));
+    }
+
+    public static void Store(this ServiceProvider provider, params object[] entities)
+    {
+        using var scope = provider.CreateScope();
+        var db = scope.ServiceProvider.GetRequiredService<ReplicaDbContext>();
+        db.AddRange(entities);
+        db.SaveChanges();
     }
 
     /// <summary>What is stored now, read on a fresh context.</summary>
