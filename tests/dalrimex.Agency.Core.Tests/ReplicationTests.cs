@@ -1,6 +1,7 @@
 using dalrimex.Agency.Core.Bus.Replication.Clients;
 using dalrimex.Agency.Core.Bus.Replication.Operations;
 using dalrimex.Agency.Core.Domain.Operations;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace dalrimex.Agency.Core.Tests;
 
@@ -45,6 +46,11 @@ public class ReplicationTests
         Assert.Equal("Late full", replica.Stored<Client>().Single(c => c.Id == late.Id).FullName);
         await replica.PublishAsync(new ClientEvent.Deleted { Id = Guid.NewGuid() });
         Assert.Equal(2, replica.Stored<Client>().Count);
+
+        // RemoveAsync tells whether a client was removed.
+        using var scope = replica.CreateScope();
+        var service = scope.ServiceProvider.GetRequiredService<IClientConsumerService>();
+        Assert.Equal((true, false), (await service.RemoveAsync(late.Id, default), await service.RemoveAsync(late.Id, default)));
     }
 
     [Fact]
@@ -74,5 +80,7 @@ public class ReplicationTests
 
         await replica.PublishAsync(new OperationEvent.Deleted { Id = created.Id });
         Assert.Empty(replica.Stored<OperationCopy>());
+        using var scope = replica.CreateScope();
+        Assert.False(await scope.ServiceProvider.GetRequiredService<IOperationConsumerService>().RemoveAsync(created.Id, default));
     }
 }

@@ -77,10 +77,10 @@ namespace dalrimex.Agency.Core.Bus.Replication.Clients
                 .WithSpecification(new ClientByIdSpec(id))
                 .FirstOrDefaultAsync(cancellationToken);
 
-            // A missing client still returns true, so a repeated or late delete message succeeds
-            // without error.
+            // A missing client is not an error, so a repeated or late delete message succeeds
+            // without error; false tells the caller that nothing was removed.
             if (entity == null)
-                return true;
+                return false;
 
             DbContext.Remove(entity);
             await DbContext.SaveChangesAsync(cancellationToken);

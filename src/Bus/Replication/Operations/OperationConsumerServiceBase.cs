@@ -94,10 +94,10 @@ public class OperationConsumerServiceBase<TOperation> : IOperationConsumerServic
                 .WithSpecification(new OperationByIdSpec(id))
                 .FirstOrDefaultAsync(cancellationToken);
 
-        // A missing record counts as removed, so a repeated or late delete message still returns
-        // true.
+        // A missing record is not an error, so a repeated or late delete message is consumed
+        // without a fault; false tells the caller that nothing was removed.
         if (dbEntity == null)
-            return true;
+            return false;
 
         DbContext.Remove(dbEntity);
         await DbContext.SaveChangesAsync(cancellationToken);
