@@ -37,10 +37,10 @@ public abstract class ClientConfiguration<TClient> : ClientConfiguration, IEntit
     protected void ConfigureEntity(EntityTypeBuilder<TClient> builder)
     {
         // Primary key
-        builder.HasKey(t => (object)t.Id);
+        builder.HasKey(t => t.Id);
 
         // Additional alternate key
-        builder.HasIndex(t => (object)t.Key)
+        builder.HasIndex(t => t.Key)
             .IsUnique();
 
         // Id property
