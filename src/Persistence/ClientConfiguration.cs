@@ -1,3 +1,4 @@
+using dalrimex.Agency.Core.Configuration;
 using dalrimex.Agency.Core.Domain.Clients;
 using dalrimex.Core.Extensions.Persistence;
 using dalrimex.Core.Interfaces.Entity;
@@ -68,7 +69,7 @@ public abstract class ClientConfiguration<TClient> : ClientConfiguration, IEntit
         builder.Property(t => t.Credit)
             .HasColumnName(Columns.Credit)
             .HasDefaultValue(0d)
-            .HasPrecision(18, 2)
+            .HasPrecision(Constants.Credit.Precision, Constants.Credit.Scale)
             .IsRequired();
 
         // SalesManagerId Property

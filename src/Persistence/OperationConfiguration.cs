@@ -1,5 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
+using dalrimex.Agency.Core.Configuration;
 using dalrimex.Agency.Core.Domain.Operations;
 using dalrimex.Core.Extensions.Persistence;
 using Microsoft.EntityFrameworkCore;
@@ -61,7 +62,7 @@ public abstract class OperationConfiguration<TOperation> : OperationConfiguratio
     builder.Property(t => t.Domain).HasColumnName(Columns.Domain);
     builder.Property(t => t.ArchivalDate).HasColumnName(Columns.ArchivalDate);
     // Precision 18 with scale 2 keeps two decimal places and up to 16 digits before the point.
-    builder.Property(t => t.CreditUsed).HasColumnName(Columns.CreditUsed).IsRequired().HasDefaultValue(0.00).HasPrecision(18, 2);
+    builder.Property(t => t.CreditUsed).HasColumnName(Columns.CreditUsed).IsRequired().HasDefaultValue(0.00).HasPrecision(Constants.Credit.Precision, Constants.Credit.Scale);
     builder.Property(t => t.SupportTimeUsed).HasColumnName(Columns.SupportTimeUsed).IsRequired().HasDefaultValue(0);
     builder.Property(t => t.ExternalReference).HasColumnName(Columns.ExternalReference);
 

@@ -1,3 +1,4 @@
+using dalrimex.Agency.Core.Configuration;
 using dalrimex.Agency.Core.Domain.Transactions;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
@@ -30,7 +31,7 @@ public abstract class TransactionConfiguration<TTransaction> : IEntityTypeConfig
         builder.Property(t => t.Type).IsRequired().HasColumnName(Columns.Type);
         // numeric(18,2) holds up to 16 integer digits and 2 decimals, so 12.345 is rounded to two
         // places when stored.
-        builder.Property(t => t.CreditAmount).IsRequired().HasPrecision(18, 2).HasColumnName(Columns.CreditAmount);
+        builder.Property(t => t.CreditAmount).IsRequired().HasPrecision(Constants.Credit.Precision, Constants.Credit.Scale).HasColumnName(Columns.CreditAmount);
         builder.Property(t => t.Description).HasColumnName(Columns.Description);
         builder.AddAuditableProperties();
     }
