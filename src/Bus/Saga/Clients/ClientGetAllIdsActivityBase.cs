@@ -26,9 +26,9 @@ public class ClientGetAllIdsActivityBase<TClient> : ActivityBase<SagaState, Clie
     {
         // Only Ids are loaded, untracked; the Except against Data runs in memory.
         var dbIds = await _dbContext.Set<TClient>().AsNoTracking().Select(x => x.Id).ToListAsync(context.CancellationToken);
-        var ids = _dbContext.Set<TClient>().Where(x => dbIds.Except(context.Message.Data).Contains(x.Id));
+        var clientsToRemove = _dbContext.Set<TClient>().Where(x => dbIds.Except(context.Message.Data).Contains(x.Id));
         // RemoveRange enumerates the query, loading the clients to delete as tracked entities.
-        _dbContext.RemoveRange(ids);
+        _dbContext.RemoveRange(clientsToRemove);
         await _dbContext.SaveChangesAsync(context.CancellationToken);
         // Continues only after the deletions are saved.
         await base.Execute(context, next);
