@@ -8,7 +8,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace dalrimex.Agency.Core.Tests;
 
-/// <summary>Job 10: the other bus contracts arrive intact.</summary>
+/// <summary>The other bus contracts arrive intact.</summary>
 public class ContractsTests
 {
     /// <summary>Keeps every message its consumers receive.</summary>

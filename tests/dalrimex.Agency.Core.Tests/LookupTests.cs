@@ -11,7 +11,7 @@ using Microsoft.EntityFrameworkCore;
 
 namespace dalrimex.Agency.Core.Tests;
 
-/// <summary>Job 8: the specifications, through WithSpecification on the caller's sets.</summary>
+/// <summary>The specifications, through WithSpecification on the caller's sets.</summary>
 public class LookupTests
 {
     [Fact]

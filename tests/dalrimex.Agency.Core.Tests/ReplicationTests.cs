@@ -5,7 +5,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace dalrimex.Agency.Core.Tests;
 
-/// <summary>Jobs 4 and 5: client and operation events replicated into the local store over the bus.</summary>
+/// <summary>Client and operation events replicated into the local store over the bus.</summary>
 public class ReplicationTests
 {
     static ClientEvent.Created NewClient(string key) => new()

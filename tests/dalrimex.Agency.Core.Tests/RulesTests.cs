@@ -3,7 +3,7 @@ using dalrimex.Agency.Core.Persistence;
 
 namespace dalrimex.Agency.Core.Tests;
 
-/// <summary>Jobs 3 and 9: the key rules and the module map.</summary>
+/// <summary>The key rules and the module map.</summary>
 public class RulesTests
 {
     [Fact]

@@ -10,7 +10,7 @@ using Npgsql;
 
 namespace dalrimex.Agency.Core.Tests;
 
-/// <summary>Jobs 1 and 2: the agency schema from the configurations, the enums as PostgreSQL enum types.</summary>
+/// <summary>The agency schema from the configurations, the enums as PostgreSQL enum types.</summary>
 public class SchemaTests
 {
     [Fact]

@@ -29,7 +29,7 @@ public class SyncMachine : MassTransitStateMachine<SagaState>
     public Event<OperationGetAll.IdsResponse> OperationIds { get; private set; } = null!;
 }
 
-/// <summary>Jobs 6 and 7: a full sync from the GetAll answers.</summary>
+/// <summary>A full sync from the GetAll answers.</summary>
 public class SyncTests
 {
     static Task<Microsoft.Extensions.DependencyInjection.ServiceProvider> StartAsync(string name)
